@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+
+public class Lod : MonoBehaviour {
+
+    public Lod()
+    {
+    }
+
+    void Start () {
+        StartCoroutine(lodin());
+
+        AdsManager.Instance.ShowBannerAtTopRight();
+	}
+
+    void Update()
+    {
+    
+    }
+
+    IEnumerator lodin()
+    {
+        // WaitForSeconds uses scaled time, so a zero timeScale stalls this wait.
+        yield return new WaitForSeconds(12);
+        // Loads the scene at build index one.
+        Application.LoadLevel(1);
+
+        AdsManager.Instance.ShowInterstitial();
+
+    }
+
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class collide : MonoBehaviour
+{
+    public collide() { }
+    void Start()
+    {
+    }
+    void Update()
+    {
+    }
+    /// <summary>
+    /// Only logs on hitting an object tagged "collide"; game state is not changed.
+    /// </summary>
+    public void OnCollisionEnter(Collision prefab)
+    {
+        if (prefab.gameObject.tag == "collide")
+        {
+            print("ssssssss");
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class levelfailed : MonoBehaviour
+{
+    public GameObject levelfailedpanel;
+    public levelfailed() { }
+
+    void Start()
+    {
+    }
+    void Update()
+    {
+    }
+    /// <summary>
+    /// Shows the fail panel at once on hitting a "collide" object, without the video offer
+    /// gameplaycontrol gives.
+    /// </summary>
+    public void OnCollisionEnter(Collision prefab)
+    {
+        if (prefab.gameObject.tag == "collide")
+        {
+            levelfailedpanel.SetActive (true);
+            print("ssssssss");
+        }
+    }
+}
