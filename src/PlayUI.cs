@@ -17,10 +17,13 @@ public class PlayUI : MonoBehaviour
     public Sprite button;
     public Sprite steering;
     /// <summary>
-    /// This is static and shared by ControlType and changeCamera, so pressing one also advances the
-    /// other's cycle. Its value carries over scene reloads.
+    /// ControlType's step in its cycle. This is static, so its value carries over scene reloads.
     /// </summary>
     static int i;
+    /// <summary>
+    /// changeCamera's step in its own cycle, static like i.
+    /// </summary>
+    static int j;
     public GameObject camera1;
     public GameObject camera2;
     public GameObject camera3;
@@ -211,30 +214,30 @@ public class PlayUI : MonoBehaviour
         }
     }
     /// <summary>
-    /// Cycles camera1, camera2, camera3. It uses the same counter as ControlType.
+    /// Cycles camera1, camera2, camera3, with a counter of its own.
     /// </summary>
     public void changeCamera()
     {
-        if (i == 0)
+        if (j == 0)
         {
             camera1.SetActive(true);
             camera2.SetActive(false);
             camera3.SetActive(false);
-            i++;
+            j++;
         }
-        else if (i == 1)
+        else if (j == 1)
         {
             camera1.SetActive(false);
             camera2.SetActive(true);
             camera3.SetActive(false);
-            i++;
+            j++;
         }
-        else if (i == 2)
+        else if (j == 2)
         {
             camera1.SetActive(false);
             camera2.SetActive(false);
             camera3.SetActive(true);
-            i = 0;
+            j = 0;
         }
     }
 

@@ -54,10 +54,10 @@ public class gameplaycontrol : MonoBehaviour
     public void levelManager()
     {
         // Unlocks the next level only when the finished level is the highest unlocked one, and
-        // stops unlocking once levelNum reaches 16. For example, levelNum 3 with level 2 finished
+        // stops unlocking once levelNum reaches 15. For example, levelNum 3 with level 2 finished
         // gives 4, while replaying level 0 unlocks nothing.
         int temp = PlayerPrefs.GetInt("levelNum", 1);
-        if (temp < 16)
+        if (temp < 15)
         {
             if (PlayerPrefs.GetInt("level") + 1 == temp)
             {
