@@ -43,14 +43,7 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             now += seconds * Time.timeScale;
-            foreach (MonoBehaviour b in Behaviours())
-            {
-                if (!b.started)
-                {
-                    b.started = true;
-                    b.Send("Start");
-                }
-            }
+            StartNew();
             foreach (MonoBehaviour b in Behaviours())
             {
                 b.Send("Update");
@@ -88,7 +81,12 @@ namespace UnityEngine
             building = null;
             scene = name;
             objects.Where(o => o.activeSelf).ToList().ForEach(o => o.Enable());
-            foreach (MonoBehaviour b in Behaviours())
+            StartNew();
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
                 b.Send("Start");
