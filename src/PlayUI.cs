@@ -147,9 +147,12 @@ public class PlayUI : MonoBehaviour
     {
         levelPausePannel.SetActive(false);
         AudioListener.volume = 1;
-        // A new timer loop starts from the remaining startTime, and the partly waited second is
-        // discarded.
-        StartCoroutine("Timer");
+        // A new timer loop starts from the remaining startTime, if any is left, and the partly
+        // waited second is discarded.
+        if (startTime > 0)
+        {
+            StartCoroutine("Timer");
+        }
         Time.timeScale = 1;
         AdsManager.Instance.HideBanner();
     }
@@ -169,7 +172,7 @@ public class PlayUI : MonoBehaviour
         AudioListener.volume = 1;
         Time.timeScale = 1;
         SceneManager.LoadScene("loading");
-        Time.timeScale = 3;
+        Time.timeScale = 1;
         SceneManager.LoadScene("Main_Menu");
         AdsManager.Instance.HideBanner();
     }
@@ -252,7 +255,7 @@ public class PlayUI : MonoBehaviour
             startTime--;
             string minutes = ((int)startTime / 60).ToString();
 
-            string seconds = (startTime % 60).ToString("f0");
+            string seconds = (startTime % 60).ToString("00");
 
             timeText.text = minutes + ":" + seconds;
             // startTime only takes whole values from 120 down, so comparing with 0 is exact. At

@@ -327,10 +327,10 @@ public class GameTests
         Run("wait 119");
         Assert.False(ui.videopanel.activeSelf);
         Run("wait 1");
-        Assert.Equal("0:0", ui.timeText.text);
+        Assert.Equal("0:00", ui.timeText.text);
         Assert.True(ui.videopanel.activeSelf);
         Run("wait 2");
-        Assert.Equal("0:0", ui.timeText.text);
+        Assert.Equal("0:00", ui.timeText.text);
         Run("click nobtn");
         Assert.False(ui.videopanel.activeSelf);
         Assert.True(ui.levelFailPannel.activeSelf);
