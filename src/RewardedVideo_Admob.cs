@@ -9,8 +9,8 @@ public class RewardedVideo_Admob : MonoBehaviour
 
     private RewardBasedVideoAd rewardBasedVideoAd;
     /// <summary>
-    /// This is static, so handlers are attached and the first ad is requested only on the first
-    /// Start in a run. Later instances, such as after a scene reload, skip both.
+    /// This is static, so handlers are attached and an ad is requested only by the first Start in a
+    /// run, and again after the instance that attached them is destroyed, such as on a scene reload.
     /// </summary>
     public static bool rewardBasedEventHandlersSet = false;
     public Text infoText;
@@ -41,6 +41,20 @@ public class RewardedVideo_Admob : MonoBehaviour
             rewardBasedEventHandlersSet = true;
             loadRewardVideoAd();
         }
+    }
+
+    void OnDestroy()
+    {
+        // The ad outlives the scene, so this instance's handlers go with it and the next Start
+        // attaches its own.
+        rewardBasedVideoAd.OnAdRewarded -= HandleOnAdRewarded;
+        rewardBasedVideoAd.OnAdClosed -= HandleOnAdClosed;
+        rewardBasedVideoAd.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
+        rewardBasedVideoAd.OnAdLeavingApplication -= HandleOnAdLeavingApplication;
+        rewardBasedVideoAd.OnAdLoaded -= HandleOnAdLoaded;
+        rewardBasedVideoAd.OnAdOpening -= HandleOnAdOpening;
+        rewardBasedVideoAd.OnAdStarted -= handleOnAdStarted;
+        rewardBasedEventHandlersSet = false;
     }
 
     public void Reward_Video_Load()

@@ -62,8 +62,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Loads the scene last asked for, if any: the old one is disabled and dropped, the new one
-        /// built, then Awake and OnEnable go to each active object and Start to all of them.
+        /// Loads the scene last asked for, if any: the old one is disabled, destroyed and dropped, the
+        /// new one built, then Awake and OnEnable go to each active object and Start to all of them.
         /// </summary>
         public static void Settle()
         {
@@ -74,6 +74,7 @@ namespace UnityEngine
             string name = pending;
             pending = null;
             Behaviours().ForEach(b => b.Send("OnDisable"));
+            objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToList().ForEach(b => b.Send("OnDestroy"));
             routines.Clear();
             building = new List<GameObject>();
             scenes.First(s => s.name == name).build();
