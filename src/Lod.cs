@@ -3,10 +3,6 @@ using System.Collections;
 
 public class Lod : MonoBehaviour {
 
-    public Lod()
-    {
-    }
-
     void Start () {
         StartCoroutine(lodin());
 

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class Panelsadd : MonoBehaviour
 {
-    public Panelsadd() { }
     /// <summary>
     /// Runs on every activation, so each time the panel reappears the banner moves to the bottom
     /// and a fail ad is requested.

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class collide : MonoBehaviour
 {
-    public collide() { }
     void Start()
     {
     }

@@ -8,7 +8,6 @@ public class gameplaycontrol : MonoBehaviour
     public GameObject levelFailPanel;
     public GameObject videopanel;
 
-    public gameplaycontrol() { }
     void Update()
     {
 

@@ -3,7 +3,6 @@ using UnityEngine;
 public class levelfailed : MonoBehaviour
 {
     public GameObject levelfailedpanel;
-    public levelfailed() { }
 
     void Start()
     {

@@ -3,8 +3,6 @@ using UnityEngine;
 public class thsload : MonoBehaviour
 {
 
-    public thsload() { }
-
     /// <summary>
     /// The banner shows at top-left only while this object is active and is hidden again when it is
     /// disabled.
