@@ -131,7 +131,7 @@ public class PlayUI : MonoBehaviour
     {
         // Time is nearly frozen rather than zero. The timer is stopped explicitly as well, since
         // its wait runs in scaled time.
-        Time.timeScale = (0.001f);
+        Time.timeScale = 0.001f;
         levelPausePannel.SetActive(true);
         StopCoroutine("Timer");
         // Mutes through volume, which is separate from the AudioListener.pause flag the Sound

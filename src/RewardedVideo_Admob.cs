@@ -86,7 +86,7 @@ public class RewardedVideo_Admob : MonoBehaviour
     private void loadRewardVideoAd()
     {
         //Request Rewarded video from admob
-        rewardBasedVideoAd.LoadAd(new AdRequest.Builder().Build(), rewardedVideoID); ;
+        rewardBasedVideoAd.LoadAd(new AdRequest.Builder().Build(), rewardedVideoID);
         // This status text stays until HandleOnAdFailedToLoad overwrites it with the failure
         // reason.
         infoText.text = "Loading...";

@@ -42,7 +42,7 @@ public class gameplaycontrol : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.1f);
-            Time.timeScale = (0.001f);
+            Time.timeScale = 0.001f;
             StopCoroutine("gamePlay");
             levelCompletePanel.SetActive(true);
             levelManager();
