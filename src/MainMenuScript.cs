@@ -14,17 +14,17 @@ public class MainMenuScript : MonoBehaviour
     /// once used.
     /// </summary>
     public static bool isNext;
-    private int temp;
+    private int levelNum;
     void Start()
     {
         // levelNum counts unlocked levels and defaults to 1, so level 0 is open. For example, with
-        // levelNum 3 the locks 0, 1 and 2 are hidden. The last pass (i == temp) never unlocks, and
-        // locks must hold at least levelNum entries.
-        temp = PlayerPrefs.GetInt("levelNum", 1);
-        loadingPannel();
-        for (int i = 0; i <= temp; i++)
+        // levelNum 3 the locks 0, 1 and 2 are hidden. The last pass (i == levelNum) never unlocks,
+        // and locks must hold at least levelNum entries.
+        levelNum = PlayerPrefs.GetInt("levelNum", 1);
+        openFirstPanel();
+        for (int i = 0; i <= levelNum; i++)
         {
-            if (temp > i)
+            if (levelNum > i)
             {
                 locks[i].SetActive(false);
 
@@ -38,7 +38,7 @@ public class MainMenuScript : MonoBehaviour
     {
     }
 
-    private void loadingPannel()
+    private void openFirstPanel()
     {
         if (isNext)
         {
@@ -56,7 +56,7 @@ public class MainMenuScript : MonoBehaviour
     public void selectLevel(int id)
     {
         // Only ids below levelNum are unlocked, so taps on a locked level are ignored.
-        if (id < temp)
+        if (id < levelNum)
         {
             // PlayUI reads "level" to pick which level object to enable.
             PlayerPrefs.SetInt("level", id);

@@ -55,13 +55,13 @@ public class gameplaycontrol : MonoBehaviour
         // Unlocks the next level only when the finished level is the highest unlocked one, and
         // stops unlocking once levelNum reaches 15. For example, levelNum 3 with level 2 finished
         // gives 4, while replaying level 0 unlocks nothing.
-        int temp = PlayerPrefs.GetInt("levelNum", 1);
-        if (temp < 15)
+        int levelNum = PlayerPrefs.GetInt("levelNum", 1);
+        if (levelNum < 15)
         {
-            if (PlayerPrefs.GetInt("level") + 1 == temp)
+            if (PlayerPrefs.GetInt("level") + 1 == levelNum)
             {
-                temp = temp + 1;
-                PlayerPrefs.SetInt("levelNum", temp);
+                levelNum = levelNum + 1;
+                PlayerPrefs.SetInt("levelNum", levelNum);
             }
         }
     }
