@@ -19,11 +19,11 @@ public class PlayUI : MonoBehaviour
     /// <summary>
     /// ControlType's step in its cycle. This is static, so its value carries over scene reloads.
     /// </summary>
-    static int i;
+    static int controlStep;
     /// <summary>
-    /// changeCamera's step in its own cycle, static like i.
+    /// changeCamera's step in its own cycle, static like controlStep.
     /// </summary>
-    static int j;
+    static int cameraStep;
     public GameObject camera1;
     public GameObject camera2;
     public GameObject camera3;
@@ -194,26 +194,26 @@ public class PlayUI : MonoBehaviour
     /// </summary>
     public void ControlType()
     {
-        if (i == 0)
+        if (controlStep == 0)
         {
             RCC_Settings.Instance.useSteeringWheelForSteering = false;
             RCC_Settings.Instance.useAccelerometerForSteering = true;
             TiltArrowSteer.image.sprite = button;
-            i++;
+            controlStep++;
         }
-        else if (i == 1)
+        else if (controlStep == 1)
         {
             RCC_Settings.Instance.useAccelerometerForSteering = false;
             RCC_Settings.Instance.useSteeringWheelForSteering = false;
             TiltArrowSteer.image.sprite = steering;
-            i++;
+            controlStep++;
         }
-        else if (i == 2)
+        else if (controlStep == 2)
         {
             RCC_Settings.Instance.useSteeringWheelForSteering = true;
             RCC_Settings.Instance.useAccelerometerForSteering = false;
             TiltArrowSteer.image.sprite = tilt;
-            i = 0;
+            controlStep = 0;
         }
     }
     /// <summary>
@@ -221,26 +221,26 @@ public class PlayUI : MonoBehaviour
     /// </summary>
     public void changeCamera()
     {
-        if (j == 0)
+        if (cameraStep == 0)
         {
             camera1.SetActive(true);
             camera2.SetActive(false);
             camera3.SetActive(false);
-            j++;
+            cameraStep++;
         }
-        else if (j == 1)
+        else if (cameraStep == 1)
         {
             camera1.SetActive(false);
             camera2.SetActive(true);
             camera3.SetActive(false);
-            j++;
+            cameraStep++;
         }
-        else if (j == 2)
+        else if (cameraStep == 2)
         {
             camera1.SetActive(false);
             camera2.SetActive(false);
             camera3.SetActive(true);
-            j = 0;
+            cameraStep = 0;
         }
     }
 
