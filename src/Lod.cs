@@ -4,7 +4,7 @@ using System.Collections;
 public class Lod : MonoBehaviour {
 
     void Start () {
-        StartCoroutine(lodin());
+        StartCoroutine(loadMenu());
 
         AdsManager.Instance.ShowBannerAtTopRight();
 	}
@@ -14,7 +14,7 @@ public class Lod : MonoBehaviour {
     
     }
 
-    IEnumerator lodin()
+    IEnumerator loadMenu()
     {
         // WaitForSeconds uses scaled time, so a zero timeScale stalls this wait.
         yield return new WaitForSeconds(12);

@@ -11,9 +11,9 @@ public class collide : MonoBehaviour
     /// <summary>
     /// Only logs on hitting an object tagged "collide"; game state is not changed.
     /// </summary>
-    public void OnCollisionEnter(Collision prefab)
+    public void OnCollisionEnter(Collision collision)
     {
-        if (prefab.gameObject.tag == "collide")
+        if (collision.gameObject.tag == "collide")
         {
             print("ssssssss");
         }

@@ -14,9 +14,9 @@ public class levelfailed : MonoBehaviour
     /// Shows the fail panel at once on hitting a "collide" object, without the video offer
     /// gameplaycontrol gives.
     /// </summary>
-    public void OnCollisionEnter(Collision prefab)
+    public void OnCollisionEnter(Collision collision)
     {
-        if (prefab.gameObject.tag == "collide")
+        if (collision.gameObject.tag == "collide")
         {
             levelfailedpanel.SetActive (true);
             print("ssssssss");
